@@ -681,8 +681,7 @@ namespace Melviren.Units
             Marshal.Copy(pStringArray, stringPtrs, 0, stringCount);
             for (int i = 0; i < stringCount; i++)
             {
-                IntPtr stringPtr = stringPtrs[i];
-                managedArray[i] = Marshal.PtrToStringAnsi(stringPtr);
+                managedArray[i] = Marshal.PtrToStringAnsi(stringPtrs[i]);
             }
             return managedArray;
         }
@@ -692,8 +691,7 @@ namespace Melviren.Units
             Dimension dim = GetDimensionsFromUnits(units);
             // This reads every public field of Dimension by reflection, so any field added to the
             // struct also takes part in the all-zero test.
-            FieldInfo[] members = typeof(Dimension).GetFields();
-            foreach (FieldInfo field in members)
+            foreach (FieldInfo field in typeof(Dimension).GetFields())
             {
                 // Each field is unboxed as float; a field of any other type added to Dimension
                 // would make this cast throw.
