@@ -479,7 +479,7 @@ namespace Melviren.Units
                 if (string.IsNullOrEmpty(preferedUnits))
                 {   // No preferred units available, so return same value.
                     // No conversion
-                    throw new InvalidOperationException(string.Format("CUEUnits.Convert: Invalid toUnits: {0}",toUnits));; 
+                    throw new InvalidOperationException(string.Format("CUEUnits.Convert: Invalid toUnits: {0}",toUnits));
                 }
                 toUnits = preferedUnits;
             }
