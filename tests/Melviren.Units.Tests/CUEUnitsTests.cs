@@ -6,7 +6,7 @@ using Xunit;
 namespace Melviren.Units.Tests
 {
 	/// <summary>
-	/// The jobs of IUnits2 through CUEUnits, then the rules and error paths they rest on. The native
+	/// What IUnits2 does through CUEUnits, then the rules and error paths it rests on. The native
 	/// library's state is global: all tests are in this one class, so xunit runs them one at a time,
 	/// and each starts from a fresh CUEUnits that loads the data in stubs/.
 	/// </summary>
